@@ -106,9 +106,9 @@ namespace ljbackuptk
 							fileText += "Security\t:\t"+xsecurity+"\r\n";
 						fileText += "Entry Time\t:\t"+xtime+"\r\n";
 						fileText += "Subject\t\t:\t"+xsubject+"\r\n\r\n";
-						// The lazy pattern removes each tag separately, and (.|\r\n) lets a tag
-						// span a CRLF line break.
-						fileText += Wrap(Regex.Replace(xevent, @"<(.|\r\n)*?>", string.Empty), 80, "") + "\r\n";
+						// The lazy pattern removes each tag separately, and (.|\n) lets a tag
+						// span a line break.
+						fileText += Wrap(Regex.Replace(xevent, @"<(.|\n)*?>", string.Empty), 80, "") + "\r\n";
 						for(int i=0;i<80;i++) fileText += "-";
 						fileText += "\r\n\r\n";
 					}
@@ -230,7 +230,7 @@ namespace ljbackuptk
 						// Quoted fields follow the CSV rule that an embedded quote is written as
 						// two quotes, so a"b becomes "a""b".
 						xsubject = xsubject.Replace("\"","\"\"");
-						if(striphtml) xevent = Regex.Replace(xevent, @"<(.|\r\n)*?>", string.Empty);
+						if(striphtml) xevent = Regex.Replace(xevent, @"<(.|\n)*?>", string.Empty);
 						xevent = xevent.Replace("\"","\"\"");
 						xevent = xevent.Replace("\n","\r\n");
 						xmusic = xmusic.Replace("\"","\"\"");
@@ -341,13 +341,13 @@ namespace ljbackuptk
 				else
 				{
 					pos++;
-					// The last pending line is flushed only here. A line made only of spaces
-					// yields no elements at all.
-					if ( pos == originalWords.Length ) //reached the end
-						editableWords.Add( res );
 				}
 		
 			}
+			// The last pending line is kept however the loop ended. A line made only of spaces
+			// yields no elements at all.
+			if ( res != "" )
+				editableWords.Add( res );
 	
 			string[] ret = new string[editableWords.Count];
 			editableWords.CopyTo( ret , 0 );
@@ -358,10 +358,10 @@ namespace ljbackuptk
 		{
 			string[] s = Wrapper(originalText,maxWidth);
 			string res = "";
-			// Every line, the first included, is preceded by "\r\n" and preFix. Substring(1) below
-			// then drops only the leading '\r', so the result starts with "\n".
+			// Every line, the first included, is preceded by "\r\n" and preFix. Substring(2) below
+			// then drops the leading "\r\n", so the result starts with preFix and the first line.
 			foreach (string i in s) res = string.Format("{0}\r\n{1}{2}",res,preFix,i);
-			res = res.Substring(1);
+			res = res.Substring(2);
 			return res;
 		}
 	}
