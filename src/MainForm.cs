@@ -484,6 +484,9 @@ namespace ljbackuptk
 					xmlstuff xmlFile = new xmlstuff();
 					xmlFile.XmlFile = opXMLFile.FileName;
 					stuff = xmlFile.ReturnDataSet();
+					// Another XML file can yield a table, but not one with the entries' columns.
+					foreach (String col in new String[] {"eventtime", "subject", "event", "security"})
+						if (!stuff.Columns.Contains(col)) throw new ArgumentException(col);
 				}
 				catch
 				{
