@@ -225,7 +225,7 @@ namespace ljbackuptk
 						xmood = dr["current_mood"].ToString();
 						xushka = DateTime.Parse(xtime);
 						xtime = xushka.Year + "-" + xushka.Month + "-" + xushka.Day
-							+ " " + xushka.ToLongTimeString().Substring(0,xushka.ToLongTimeString().Length-3);
+							+ " " + xushka.ToShortTimeString();
 						if(xsubject=="") xsubject = "(no subject)";
 						// Quoted fields follow the CSV rule that an embedded quote is written as
 						// two quotes, so a"b becomes "a""b".

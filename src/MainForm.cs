@@ -484,9 +484,11 @@ namespace ljbackuptk
 					xmlstuff xmlFile = new xmlstuff();
 					xmlFile.XmlFile = opXMLFile.FileName;
 					stuff = xmlFile.ReturnDataSet();
-					// Another XML file can yield a table, but not one with the entries' columns.
+					// Another XML file can yield a table, but not one with the entries' columns. A
+					// table with no entries has no first row to date the backup by.
 					foreach (String col in new String[] {"eventtime", "subject", "event", "security"})
 						if (!stuff.Columns.Contains(col)) throw new ArgumentException(col);
+					if (stuff.Rows.Count == 0) throw new ArgumentException("entry");
 				}
 				catch
 				{

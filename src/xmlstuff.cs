@@ -21,21 +21,23 @@ namespace ljbackuptk
 		public DataTable ReturnDataSet()
 		{
 			DataSet dsCurrencies = new DataSet();
-			FileStream stream = new FileStream(XmlFile, FileMode.Open, FileAccess.Read);
-			XmlReaderSettings settings = new XmlReaderSettings();
-			// DTDs are skipped and no resolver is set, so the file cannot pull in external
-			// entities or documents while it is read.
-			settings.DtdProcessing = DtdProcessing.Ignore;
-			settings.XmlResolver = null;
-			XmlReader reader = XmlReader.Create(stream, settings);
-			dsCurrencies.ReadXml(reader);
-			// Throws if the XML yields no tables.
-			DataTable dtCurrencies = dsCurrencies.Tables[0];
-			reader.Close();
-			stream.Close();
-			dsCurrencies.Dispose();
+			using (FileStream stream = new FileStream(XmlFile, FileMode.Open, FileAccess.Read))
+			{
+				XmlReaderSettings settings = new XmlReaderSettings();
+				// DTDs are skipped and no resolver is set, so the file cannot pull in external
+				// entities or documents while it is read.
+				settings.DtdProcessing = DtdProcessing.Ignore;
+				settings.XmlResolver = null;
+				XmlReader reader = XmlReader.Create(stream, settings);
+				dsCurrencies.ReadXml(reader);
+				// Throws if the XML yields no tables. The file is closed either way.
+				DataTable dtCurrencies = dsCurrencies.Tables[0];
+				reader.Close();
+				stream.Close();
+				dsCurrencies.Dispose();
 
-			return(dtCurrencies);
+				return(dtCurrencies);
+			}
 		}
 	}
 

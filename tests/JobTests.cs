@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -116,18 +117,23 @@ namespace ljbackuptk.Tests
 		[Fact]
 		public void OpenOfAnotherFileShowsTheErrorAndLeavesTheForm()
 		{
-			string feed = Path.GetTempFileName(), empty = Path.GetTempFileName();
+			string feed = Path.GetTempFileName(), empty = Path.GetTempFileName(), noEntries = Path.GetTempFileName();
 			File.WriteAllText(feed, "<rss><item><title>a</title></item><item><title>b</title></item></rss>");
 			File.WriteAllText(empty, "<livejournal/>");
 			xmlstuff xml = new xmlstuff();
 			xml.XmlFile = empty;
 			Assert.ThrowsAny<Exception>(() => xml.ReturnDataSet());
-			using (MainForm f = Opened(feed, 2))
-			{
-				Assert.True(((Button)Field(f, "btnFile")).Visible);
-				Assert.False(((GroupBox)Field(f, "grpStuff")).Visible);
-				Assert.False(((MenuItem)Field(f, "mnuFileCS")).Enabled);
-			}
+			// The entries' table with its schema and no rows.
+			DataTable none = new DataTable("entry");
+			foreach (string column in new[] {"eventtime", "subject", "event", "security"}) none.Columns.Add(column);
+			none.WriteXml(noEntries, XmlWriteMode.WriteSchema);
+			foreach (string file in new[] {feed, noEntries})
+				using (MainForm f = Opened(file, 2))
+				{
+					Assert.True(((Button)Field(f, "btnFile")).Visible);
+					Assert.False(((GroupBox)Field(f, "grpStuff")).Visible);
+					Assert.False(((MenuItem)Field(f, "mnuFileCS")).Enabled);
+				}
 		}
 
 		[Fact]
@@ -169,8 +175,12 @@ namespace ljbackuptk.Tests
 			{
 				((CheckedListBox)Field(f, "chkOptionals")).SetItemChecked(0, true);
 				((CheckedListBox)Field(f, "chkOptionals")).SetItemChecked(3, true);
+				// A 12-hour clock keeps its AM/PM marker.
+				CultureInfo culture = CultureInfo.CurrentCulture;
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
 				string text = Export(f, "btnCSVExport", Encoding.UTF8, null, "No", "No");
-				Assert.StartsWith("itemid,eventtime,subject,event,security,current_music,current_mood\r\n1,", text);
+				CultureInfo.CurrentCulture = culture;
+				Assert.StartsWith("itemid,eventtime,subject,event,security,current_music,current_mood\r\n1,2004-3-5 9:30 PM,", text);
 				Assert.Contains(",\"First \"\"post\"\"\",\"hello <a\r\nhref=\"\"x\"\">link</a> \"\"quoted\"\"\r\nLorem", text);
 				Assert.Contains(" here \",public,\"Song\",\"happy\"\r\n2,", text);
 				Assert.Contains(",\"hello link \"\"quoted", Export(f, "btnCSVExport", Encoding.UTF8, null, "Yes", "No"));
