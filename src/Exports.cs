@@ -72,18 +72,18 @@ namespace ljbackuptk
 					+ " " + backDate.Year.ToString() + "\r\n";
 				for(int i=0;i<80;i++) fileText += "-";
 				fileText += "\r\n";
-				int z;
+				int skip;
 				string xid, xtime, xsubject, xevent, xsecurity, xmusic, xmood;
-				DateTime xushka;
+				DateTime entryTime;
 				foreach(DataRow dr in theData.Rows) {
 					// Only rows whose security is exactly "private" can be skipped, and only when
 					// ExportPrivate is false. Any other security value is always exported.
 					if(dr["security"].ToString()=="private") {
 						if(ExportPrivate) {
-							z = 0;
-						} else {z = 1;}
-					} else { z = 0; }
-					if(z==0) {
+							skip = 0;
+						} else {skip = 1;}
+					} else { skip = 0; }
+					if(skip==0) {
 						xid = dr["itemid"].ToString();
 						xtime = dr["eventtime"].ToString();
 						xsubject = dr["subject"].ToString();
@@ -91,9 +91,9 @@ namespace ljbackuptk
 						xsecurity = dr["security"].ToString();
 						xmusic = dr["current_music"].ToString();
 						xmood = dr["current_mood"].ToString();
-						xushka = DateTime.Parse(xtime);
-						xtime = xushka.Day + " " + MainForm.PutMonth(xushka.Month)
-							+ " " + xushka.Year + " @ " + xushka.ToShortTimeString();
+						entryTime = DateTime.Parse(xtime);
+						xtime = entryTime.Day + " " + MainForm.PutMonth(entryTime.Month)
+							+ " " + entryTime.Year + " @ " + entryTime.ToShortTimeString();
 						if(xsubject=="") xsubject = "(no subject)";
 						if(ExportItemID) fileText += "ID\t\t:\t"+xid+"\r\n";
 						// Mood and music lines appear only when the option is on and the value is
@@ -129,30 +129,30 @@ namespace ljbackuptk
 		/// </summary>
 		public bool ExportMT(string fileName,DataTable theData,bool pdraft,string author) {
 			// Moveable Type format
-			int z;
+			int skip;
 			string fileText = "";
 			string xtime,xsubject,xevent,xsecurity,xmusic,xmood;
-			DateTime xushka;
+			DateTime entryTime;
 			string mtdiv = "-----\n";
 			string mtend = "--------\n";
 			try {
-				z = 0;
+				skip = 0;
 				foreach(DataRow dr in theData.Rows) {
 					if(dr["security"].ToString()=="private") {
 						if(ExportPrivate) {
-							z = 0;
-						} else {z = 1;}
-					} else { z = 0; }
-					if(z==0) {
+							skip = 0;
+						} else {skip = 1;}
+					} else { skip = 0; }
+					if(skip==0) {
 						xtime = dr["eventtime"].ToString();
 						xsubject = dr["subject"].ToString();
 						xevent = dr["event"].ToString();
 						xsecurity = dr["security"].ToString();
 						xmusic = dr["current_music"].ToString();
 						xmood = dr["current_mood"].ToString();
-						xushka = DateTime.Parse(xtime);
-						xtime = xushka.Month + "/" + xushka.Day + "/" + xushka.Year
-							+ " " + xushka.ToLongTimeString();
+						entryTime = DateTime.Parse(xtime);
+						xtime = entryTime.Month + "/" + entryTime.Day + "/" + entryTime.Year
+							+ " " + entryTime.ToLongTimeString();
 						if(xsubject=="") xsubject = "(no subject)";
 						fileText += "AUTHOR: " + author + "\n";
 						fileText += "TITLE: " + xsubject + "\n";
@@ -207,15 +207,15 @@ namespace ljbackuptk
 				fileText = fileText.Substring(0,fileText.Length-1);
 				fileText += "\r\n";
 				string xid, xtime, xsubject, xevent, xsecurity, xmusic, xmood;
-				DateTime xushka;
-				int z = 0;
+				DateTime entryTime;
+				int skip = 0;
 				foreach(DataRow dr in theData.Rows) {
 					if(dr["security"].ToString()=="private") {
 						if(ExportPrivate) {
-							z = 0;
-						} else {z = 1;}
-					} else { z = 0; }
-					if(z==0) {
+							skip = 0;
+						} else {skip = 1;}
+					} else { skip = 0; }
+					if(skip==0) {
 						xid = dr["itemid"].ToString();
 						xtime = dr["eventtime"].ToString();
 						xsubject = dr["subject"].ToString();
@@ -223,9 +223,9 @@ namespace ljbackuptk
 						xsecurity = dr["security"].ToString();
 						xmusic = dr["current_music"].ToString();
 						xmood = dr["current_mood"].ToString();
-						xushka = DateTime.Parse(xtime);
-						xtime = xushka.Year + "-" + xushka.Month + "-" + xushka.Day
-							+ " " + xushka.ToShortTimeString();
+						entryTime = DateTime.Parse(xtime);
+						xtime = entryTime.Year + "-" + entryTime.Month + "-" + entryTime.Day
+							+ " " + entryTime.ToShortTimeString();
 						if(xsubject=="") xsubject = "(no subject)";
 						// Quoted fields follow the CSV rule that an embedded quote is written as
 						// two quotes, so a"b becomes "a""b".
@@ -276,36 +276,36 @@ namespace ljbackuptk
 			originalText = originalText.Replace( "\t" , " " );
 	
 			//  Now start splitting.
-			string[] words = originalText.Split( new char[] {'\n'} );
+			string[] lines = originalText.Split( new char[] {'\n'} );
 			ArrayList al = new ArrayList();
-			for ( int i = 0 ; i < words.Length ; i++ )
+			for ( int i = 0 ; i < lines.Length ; i++ )
 			{
 				//If this line does not exceeds MaxWidth then we must
 				//not split it
-				if ( words[i].Length <= maxWidth )
+				if ( lines[i].Length <= maxWidth )
 				{
 					// Short lines are kept as they are, including empty ones, so blank lines
 					// between paragraphs survive the wrap.
-					al.Add( words[i] );
+					al.Add( lines[i] );
 				}
 				else
 				{
 					//Must split it.
-					string[] splitedWords = BreakLines( words[i] , maxWidth );
-					for ( int j = 0 ; j < splitedWords.Length ; j++ )
-						al.Add( splitedWords[j] );
+					string[] splitLines = BreakLines( lines[i] , maxWidth );
+					for ( int j = 0 ; j < splitLines.Length ; j++ )
+						al.Add( splitLines[j] );
 				}
 		
 			}
 		
-			//Clear the words Array and return the new words.
+			//Copy the wrapped lines into an array and return them.
 			string[] ret = new string[al.Count];
 			al.CopyTo( ret , 0 );
 			return ret;
 		}
 
 		/// <summary>
-		/// Greedy word wrap on spaces. Runs of spaces produce empty words, which are skipped, so
+		/// Greedy word wrap on spaces. Runs of spaces produce empty lines, which are skipped, so
 		/// they collapse to a single space.
 		/// </summary>
 		private static string[] BreakLines( string originalText , int maxWidth )
@@ -313,7 +313,7 @@ namespace ljbackuptk
 			//Break on Space
 			string[] originalWords = originalText.Split( new char[] {' '} );
 	
-			ArrayList editableWords = new ArrayList();
+			ArrayList brokenLines = new ArrayList();
 			int pos = 0;
 			string res = "";
 			while ( pos < originalWords.Length )
@@ -335,7 +335,7 @@ namespace ljbackuptk
 				// then "bbbbbbbbbbbb".
 				if ( res.Length > maxWidth && prev != "" )
 				{
-					editableWords.Add( prev );
+					brokenLines.Add( prev );
 					res = "";
 				}
 				else
@@ -347,20 +347,20 @@ namespace ljbackuptk
 			// The last pending line is kept however the loop ended. A line made only of spaces
 			// yields no elements at all.
 			if ( res != "" )
-				editableWords.Add( res );
+				brokenLines.Add( res );
 	
-			string[] ret = new string[editableWords.Count];
-			editableWords.CopyTo( ret , 0 );
+			string[] ret = new string[brokenLines.Count];
+			brokenLines.CopyTo( ret , 0 );
 			return ret;
 		}
 
 		public string Wrap( string originalText, int maxWidth, string preFix)
 		{
-			string[] s = Wrapper(originalText,maxWidth);
+			string[] lines = Wrapper(originalText,maxWidth);
 			string res = "";
 			// Every line, the first included, is preceded by "\r\n" and preFix. Substring(2) below
 			// then drops the leading "\r\n", so the result starts with preFix and the first line.
-			foreach (string i in s) res = string.Format("{0}\r\n{1}{2}",res,preFix,i);
+			foreach (string line in lines) res = string.Format("{0}\r\n{1}{2}",res,preFix,line);
 			res = res.Substring(2);
 			return res;
 		}
