@@ -525,13 +525,13 @@ namespace ljbackuptk
 					lstStats.Items.Add("Backup file is dated: " + PutMonth(backDate.Month) + " " + backDate.Year.ToString());
 					lstStats.Items.Add("Scroll down here for a glimpse of your entries!");
 					lstStats.Items.Add("+ means Public. - means Private.");
-					String tmpString = "";
-					String toolongBy = "";
+					String preview = "";
+					String thisEvent = "";
 					String thisSubject = "";
 					foreach (DataRow row in stuff.Rows) 
 					{
 						thisSubject = row["subject"].ToString();
-						toolongBy = row["event"].ToString();
+						thisEvent = row["event"].ToString();
 						// An empty subject is shown as "(nil)" in the preview only. The table row
 						// is left unchanged.
 						if (thisSubject == "")  
@@ -539,18 +539,18 @@ namespace ljbackuptk
 						// The preview keeps the first 50 characters of the entry body. A
 						// 120-character entry shows 50 characters followed by "...", while one of
 						// 50 or fewer is shown whole.
-						if (toolongBy.Length > 50) 
-							tmpString = toolongBy.Substring(0, 50) + "...";
+						if (thisEvent.Length > 50) 
+							preview = thisEvent.Substring(0, 50) + "...";
 						else  
-							tmpString = toolongBy;
+							preview = thisEvent;
 						// Every row whose security is not "public" gets the "-" mark here,
 						// including values counted in neither publics nor privates.
 						if (row["security"].ToString() == "public")
 							lstStats.Items.Add("+ Subject: " + thisSubject + " (" + 
-								tmpString + ")");
+								preview + ")");
 						else
 							lstStats.Items.Add("- Subject: " + thisSubject + " (" + 
-								tmpString + ")");
+								preview + ")");
 					}
 					grpStuff.Visible = true; 
 					// From here on, the export buttons and Close solution can assume stuff holds a
