@@ -20,7 +20,7 @@ namespace ljbackuptk
 
 		public DataTable ReturnDataSet()
 		{
-			DataSet dsCurrencies = new DataSet();
+			DataSet dsBackup = new DataSet();
 			using (FileStream stream = new FileStream(XmlFile, FileMode.Open, FileAccess.Read))
 			{
 				XmlReaderSettings settings = new XmlReaderSettings();
@@ -29,14 +29,14 @@ namespace ljbackuptk
 				settings.DtdProcessing = DtdProcessing.Ignore;
 				settings.XmlResolver = null;
 				XmlReader reader = XmlReader.Create(stream, settings);
-				dsCurrencies.ReadXml(reader);
+				dsBackup.ReadXml(reader);
 				// Throws if the XML yields no tables. The file is closed either way.
-				DataTable dtCurrencies = dsCurrencies.Tables[0];
+				DataTable dtEntries = dsBackup.Tables[0];
 				reader.Close();
 				stream.Close();
-				dsCurrencies.Dispose();
+				dsBackup.Dispose();
 
-				return(dtCurrencies);
+				return(dtEntries);
 			}
 		}
 	}
